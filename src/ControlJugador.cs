@@ -86,7 +86,7 @@ public class ControlJugador : MonoBehaviour
     }
 
     void MoverDedos(){
-        pPulgar.localRotation = dedos.localRotation;
+        pDedos.localRotation = dedos.localRotation;
         pPulgar.localRotation = pulgar.localRotation;
 
         if(Input.GetMouseButton(0)){
