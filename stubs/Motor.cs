@@ -105,6 +105,7 @@ namespace UnityEngine
         }
 
         public void Translate(Vector3 v) => position += rotation * v;
+        public void Translate(Vector3 v, Space espacio) => position += espacio == Space.World ? v : rotation * v;
 
         public Transform GetChild(int i) => hijos[i];
 
@@ -125,8 +126,12 @@ namespace UnityEngine
         internal bool despierto, iniciado;
 
         public void StartCoroutine(IEnumerator rutina) => Motor.Empezar(this, rutina);
+        // By name: the method is called here, and only a coroutine started this way stops by name.
+        public void StartCoroutine(string metodo) => Motor.Empezar(this, (IEnumerator)GetType().GetMethod(metodo, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null), metodo);
+        public void StopCoroutine(string metodo) => Motor.rutinas.RemoveAll(r => r.dueno == this && r.nombre == metodo);
         public void StopAllCoroutines() => Motor.rutinas.RemoveAll(r => r.dueno == this);
         public void Invoke(string metodo, float segundos) => Motor.invocaciones.Add((this, metodo, Motor.tiempo + segundos));
+        public void CancelInvoke(string metodo) => Motor.invocaciones.RemoveAll(i => i.dueno == this && i.metodo == metodo);
     }
 
     public class WaitForSeconds
@@ -147,6 +152,7 @@ namespace UnityEngine
         {
             public MonoBehaviour dueno;
             public IEnumerator pasos;
+            public string nombre;
             public int cuadro;
             public bool real;
             public double hasta;
@@ -314,9 +320,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void Empezar(MonoBehaviour dueno, IEnumerator pasos)
+        internal static void Empezar(MonoBehaviour dueno, IEnumerator pasos, string nombre = null)
         {
-            var r = new Rutina { dueno = dueno, pasos = pasos };
+            var r = new Rutina { dueno = dueno, pasos = pasos, nombre = nombre };
             rutinas.Add(r);
             Avanzar(r);
         }

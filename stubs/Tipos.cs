@@ -152,6 +152,8 @@ namespace UnityEngine
         public static float unscaledTime => (float)Motor.tiempoReal;
     }
 
+    public enum Space { World, Self }
+
     public enum KeyCode { Escape = 27, R = 114 }
 
     // The host sets what the next frame sees; an edge or a mouse movement lasts one frame.
