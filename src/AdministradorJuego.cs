@@ -110,7 +110,9 @@ public class AdministradorJuego : MonoBehaviour
             }
             else if(!estaEnMenu)
             {
-                StopAllCoroutines();
+                // Only the focus effects are stopped: the intro, dialogue and restart wait on scaled
+                // time, so they hold while paused and go on when the game resumes.
+                StopCoroutine("Enfocar");
                 MenuSalir();
                 estaEnMenu = true;
                 // The menu buttons need a free, visible cursor; resuming locks and hides it again.
@@ -119,7 +121,7 @@ public class AdministradorJuego : MonoBehaviour
             }
             else
             {
-                StopAllCoroutines();
+                StopCoroutine("Desenfocar");
                 ReactivarJuego();
                 estaEnMenu = false;
                 Cursor.lockState = CursorLockMode.Locked;
@@ -128,7 +130,7 @@ public class AdministradorJuego : MonoBehaviour
         }
 
         //INICIAR JUEGO
-        if(Input.GetMouseButton(0) && estaEnIntro )
+        if(Input.GetMouseButtonDown(0) && estaEnIntro )
         {
             StopAllCoroutines();
             StartCoroutine( infoCamaraPrincipal.desplazarCamara(posJuego.position, 3f) );
@@ -357,7 +359,7 @@ public class AdministradorJuego : MonoBehaviour
         juegoActivo = false;
         // With timeScale at 0, scaled waits never finish, so Desenfocar uses realtime waits.
         Time.timeScale = 0;
-        StartCoroutine( Desenfocar() );
+        StartCoroutine( "Desenfocar" );
     }
 
 
@@ -392,7 +394,7 @@ public class AdministradorJuego : MonoBehaviour
         juegoActivo = true;
         // Time is restored before Enfocar so the game runs while the focus comes back.
         Time.timeScale = 1;
-        StartCoroutine( Enfocar() );
+        StartCoroutine( "Enfocar" );
     }
 
 
@@ -489,7 +491,7 @@ public class AdministradorJuego : MonoBehaviour
     public void Continuar()
     {
         //CONTINUAR EL JUEGO SI ESTA PAUSADO
-        StopAllCoroutines();
+        StopCoroutine("Desenfocar");
         ReactivarJuego();
         estaEnMenu = false;
         Cursor.lockState = CursorLockMode.Locked;

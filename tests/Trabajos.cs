@@ -185,6 +185,17 @@ public class Trabajos : Partida
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(5f, foco.focusDistance.value);
         Assert.False(O("MenuSalir").activeSelf);
+        // The pauses hold the opening dialogue, the intro's fade and a restart; resuming goes on.
+        Jugar("esperar 6");
+        Assert.Contains("- luckily I bought this new \"extra long fork\" -", salida.ToString());
+        Nueva();
+        Jugar("esperar 0.2", "tecla Escape", "esperar 0.5", "tecla Escape", "esperar 0.5");
+        Empezar();
+        Assert.True(C<ControlJugador>("Oso").manoActiva);
+        GameObject tenedor = O("Tenedor");
+        Jugar("tecla R", "esperar 0.2", "tecla Escape", "esperar 0.5", "boton Continuar", "esperar 1");
+        Assert.True(tenedor == null);
+        Assert.False(O("Titulo").activeSelf);
     }
 
     [Fact]
