@@ -82,13 +82,13 @@ public class ControlAgarre : MonoBehaviour
 
     private void OnTriggerStay(Collider other) {
         Debug.Log("Tocó objeto");
-        // Only these tags can be grabbed; the last one touched wins.
+        // Only these tags can be grabbed; the last one touched wins, and esCubierto follows it.
         if(other.tag == "ObjetoTag" || other.tag == "CubiertoTag" || other.tag == "TarroTag"){
             objetoTocado = other.gameObject;
         }
 
-        if (other.tag == "CubiertoTag"){
-            esCubierto = true;
+        if (objetoTocado == other.gameObject){
+            esCubierto = other.tag == "CubiertoTag";
         }
 
 
@@ -120,6 +120,7 @@ public class ControlAgarre : MonoBehaviour
             // Hand trigger is off while holding, so the held object cannot re-trigger it; it
             // returns 2 seconds after release.
             miBoxCollider.enabled = false;
+            CancelInvoke("ActivarCollider");
             Rigidbody rbObjeto = objetoTocado.GetComponent<Rigidbody>();
             // Kinematic while parented so physics does not pull it away from the hand.
             rbObjeto.isKinematic = true;
@@ -140,7 +141,7 @@ public class ControlAgarre : MonoBehaviour
                 objetoTocado.transform.position = transform.position;
                 // Offsets the object 0.16 units along the hand-to-object direction from the hand's
                 // position.
-                objetoTocado.transform.Translate(distanciaCruces.normalized * -0.16f);
+                objetoTocado.transform.Translate(distanciaCruces.normalized * -0.16f, Space.World);
             }
             
             

@@ -39,6 +39,9 @@ public class Reglas : Partida
         Jugar("soltar", "dejar Mano Sillon", "tocar Mano Taza", "esperar 0.1", "dejar Mano Taza", "esperar 0.1", "presionar", "esperar 0.1");
         Assert.Null(mano.objetoCogido);
         Assert.Null(O("Taza").transform.parent);
+        // The fork touched first, then the cup: the cup is grabbed as a plain object.
+        Jugar("soltar", "tocar Mano Tenedor", "tocar Mano Taza", "esperar 0.1", "presionar", "esperar 0.1");
+        Assert.Same(O("Taza"), mano.objetoCogido);
     }
 
     [Fact]
