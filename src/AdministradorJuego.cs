@@ -97,7 +97,7 @@ public class AdministradorJuego : MonoBehaviour
             // Stops the intro, dialogue, fade and camera coroutines started here so they can't
             // keep writing to the curtain or the text during the reload.
             StopAllCoroutines();
-            StartCoroutine( ReiniciarNivel() );
+            StartCoroutine( "ReiniciarNivel" );
         }
 
         //MENU DE SALIDA
@@ -136,7 +136,7 @@ public class AdministradorJuego : MonoBehaviour
             StartCoroutine( infoCamaraPrincipal.desplazarCamara(posJuego.position, 3f) );
             tituloAnimator.SetTrigger("empezoJuego");
             textoDialogo.gameObject.SetActive(false);
-            StartCoroutine( dialogoInicial() );
+            StartCoroutine( "dialogoInicial" );
         }
     }
 
@@ -483,7 +483,7 @@ public class AdministradorJuego : MonoBehaviour
         Cursor.visible = false;
         juegoActivo = true;
         Time.timeScale = 1;
-        StartCoroutine( ReiniciarNivel() );
+        StartCoroutine( "ReiniciarNivel" );
     }
 
 
@@ -506,11 +506,14 @@ public class AdministradorJuego : MonoBehaviour
 
     /// <summary>
     /// The caller must start this with StartCoroutine. haGanado blocks R and makes Escape quit, and
-    /// ControlAgarre is looked up at call time.
+    /// ControlAgarre is looked up at call time. The opening dialogue and a restart's remark are
+    /// stopped so that they can't hide the ending's lines.
     /// </summary>
     public IEnumerator secFinal()
     {
         //CINEMATIC FINAL
+        StopCoroutine("dialogoInicial");
+        StopCoroutine("ReiniciarNivel");
         empezoJuego = false;
         musicaFondo.Stop();
         musicaGanar.Play();

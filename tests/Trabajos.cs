@@ -128,6 +128,7 @@ public class Trabajos : Partida
         Assert.True(Distancia("CamaraPrincipal", "PosFinal") < antes / 2);
         Assert.Same(O("Agarre").transform, O("Tenedor").transform.parent);
         Assert.True(C<Animator>("Oso").GetBool("estaPresionando"));
+        Assert.True(O("TextoDialogo").activeSelf && O("CajaDialogo").activeSelf);
         string texto = salida.ToString();
         foreach (string linea in new[] { "- Finally! For a moment I thought that I would have to stand up  -", "Developed by Tomas Ferrero", "Original music by www.bensound.com", "Thanks for playing!" })
         {
