@@ -240,109 +240,91 @@ public class AdministradorJuego : MonoBehaviour
 
         if (x == 1)
         {
-            string dialogo;
-            dialogo = "- Mmmmm I can feel the smell!!! -";
             // Each remark appears 1 s after the fade-out and stays 5 s.
             yield return new WaitForSeconds (1f);
             cajaDialogo.SetActive(true);
             textoDialogo.gameObject.SetActive(true);
-            textoDialogo.text = dialogo;
+            textoDialogo.text = "- Mmmmm I can feel the smell!!! -";
             yield return new WaitForSeconds (5f);
             cajaDialogo.SetActive(false);
             textoDialogo.gameObject.SetActive(false);
         }
         else if (x == 2)
         {
-            string dialogo;
-            dialogo = "- Solo un milímetro más... -";
             yield return new WaitForSeconds (1f);
             cajaDialogo.SetActive(true);
             textoDialogo.gameObject.SetActive(true);
-            textoDialogo.text = dialogo;
+            textoDialogo.text = "- Solo un milímetro más... -";
             yield return new WaitForSeconds (5f);
             cajaDialogo.SetActive(false);
             textoDialogo.gameObject.SetActive(false);
         }
         else if (x == 3)
         {
-            string dialogo;
-            dialogo = "- Uaaaahhmm Hunger affects my precision -";
             yield return new WaitForSeconds (1f);
             cajaDialogo.SetActive(true);
             textoDialogo.gameObject.SetActive(true);
-            textoDialogo.text = dialogo;
+            textoDialogo.text = "- Uaaaahhmm Hunger affects my precision -";
             yield return new WaitForSeconds (5f);
             cajaDialogo.SetActive(false);
             textoDialogo.gameObject.SetActive(false);
         }
         else if (x == 4)
         {
-            string dialogo;
-            dialogo = "- Soon! I don't want the chocolate to melt -";
             yield return new WaitForSeconds (1f);
             cajaDialogo.SetActive(true);
             textoDialogo.gameObject.SetActive(true);
-            textoDialogo.text = dialogo;
+            textoDialogo.text = "- Soon! I don't want the chocolate to melt -";
             yield return new WaitForSeconds (5f);
             cajaDialogo.SetActive(false);
             textoDialogo.gameObject.SetActive(false);
         }
         else if (x == 5)
         {
-            string dialogo;
-            dialogo = "- Soon! I don't want the chocolate to melt -";
             yield return new WaitForSeconds (1f);
             cajaDialogo.SetActive(true);
             textoDialogo.gameObject.SetActive(true);
-            textoDialogo.text = dialogo;
+            textoDialogo.text = "- Soon! I don't want the chocolate to melt -";
             yield return new WaitForSeconds (5f);
             cajaDialogo.SetActive(false);
             textoDialogo.gameObject.SetActive(false);
         }
         else if (x == 6)
         {
-            string dialogo;
-            dialogo = "- All the tries are worth it when we talk about cakes -";
             yield return new WaitForSeconds (1f);
             cajaDialogo.SetActive(true);
             textoDialogo.gameObject.SetActive(true);
-            textoDialogo.text = dialogo;
+            textoDialogo.text = "- All the tries are worth it when we talk about cakes -";
             yield return new WaitForSeconds (5f);
             cajaDialogo.SetActive(false);
             textoDialogo.gameObject.SetActive(false);
         }
         else if (x == 7)
         {
-            string dialogo;
-            dialogo = "- Jummmm Maybe I shouldn't have thrown away the manual  -";
             yield return new WaitForSeconds (1f);
             cajaDialogo.SetActive(true);
             textoDialogo.gameObject.SetActive(true);
-            textoDialogo.text = dialogo;
+            textoDialogo.text = "- Jummmm Maybe I shouldn't have thrown away the manual  -";
             yield return new WaitForSeconds (5f);
             cajaDialogo.SetActive(false);
             textoDialogo.gameObject.SetActive(false);
         }
         else if (x == 8)
         {
-            string dialogo;
-            dialogo = "- Jummmm Maybe I shouldn't have thrown away the manual -";
             yield return new WaitForSeconds (1f);
             cajaDialogo.SetActive(true);
             textoDialogo.gameObject.SetActive(true);
-            textoDialogo.text = dialogo;
+            textoDialogo.text = "- Jummmm Maybe I shouldn't have thrown away the manual -";
             yield return new WaitForSeconds (5f);
             cajaDialogo.SetActive(false);
             textoDialogo.gameObject.SetActive(false);
         }
         else
         {
-            string dialogo;
-            dialogo = "";
             yield return new WaitForSeconds (1f);
             cajaDialogo.SetActive(true);
             textoDialogo.gameObject.SetActive(true);
-            textoDialogo.text = dialogo;
+            textoDialogo.text = "";
             yield return new WaitForSeconds (5f);
             cajaDialogo.SetActive(false);
             textoDialogo.gameObject.SetActive(false);
