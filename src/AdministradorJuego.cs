@@ -384,21 +384,19 @@ public class AdministradorJuego : MonoBehaviour
     IEnumerator Enfocar()
     {
         //EFECTO DE ENFOQUE
+        profundidDeCampo.focusDistance.value = 1f;
+        float alpha = 0.2f;
+        for(int i =0; i<20;i++)
         {
-            profundidDeCampo.focusDistance.value = 1f;
-            float alpha = 0.2f;
-            for(int i =0; i<20;i++)
-            {
-                alpha -= 0.01f;
-                cortina.color = new Color( 0f, 0f, 0f, alpha );
-                // This is the reverse of Desenfocar: alpha goes from 0.2 to 0 and focus from 1 up
-                // to 5.
-                profundidDeCampo.focusDistance.value += 0.25f;
-                yield return new WaitForSecondsRealtime (0.005f);
-            }
-            cortina.color = new Color( 0f, 0f, 0f, 0f );
-            profundidDeCampo.focusDistance.value = 5f;
+            alpha -= 0.01f;
+            cortina.color = new Color( 0f, 0f, 0f, alpha );
+            // This is the reverse of Desenfocar: alpha goes from 0.2 to 0 and focus from 1 up
+            // to 5.
+            profundidDeCampo.focusDistance.value += 0.25f;
+            yield return new WaitForSecondsRealtime (0.005f);
         }
+        cortina.color = new Color( 0f, 0f, 0f, 0f );
+        profundidDeCampo.focusDistance.value = 5f;
     }
 
 
@@ -505,12 +503,10 @@ public class AdministradorJuego : MonoBehaviour
         infoControlJugador.miAnimator.SetTrigger("ganoElJuego");
 
         yield return new WaitForSeconds(1.0f);
-        {
-            Transform posFinal = GameObject.Find("PosFinal").GetComponent<Transform>();
-            // The camera move is started on this object, so a later StopAllCoroutines here also
-            // stops it.
-            StartCoroutine( infoCamaraPrincipal.desplazarCamara(posFinal.position, .3f) );
-        }
+        Transform posFinal = GameObject.Find("PosFinal").GetComponent<Transform>();
+        // The camera move is started on this object, so a later StopAllCoroutines here also
+        // stops it.
+        StartCoroutine( infoCamaraPrincipal.desplazarCamara(posFinal.position, .3f) );
         yield return new WaitForSeconds(2.0f);
 
         cajaDialogo.SetActive(true);
