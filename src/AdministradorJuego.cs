@@ -23,7 +23,7 @@ public class AdministradorJuego : MonoBehaviour
     ControlAgarre infoControlAgarre;
     public GameObject cajaDialogo;
     public Image cortina;
-    DepthOfField profundidDeCampo;
+    DepthOfField profundidadDeCampo;
     public PostProcessVolume infoPostPro;
     public bool juegoActivo;
     bool estaEnMenu;
@@ -76,9 +76,9 @@ public class AdministradorJuego : MonoBehaviour
         cajaDialogo.SetActive(false);
         textoDialogo.gameObject.SetActive(false);
         menuSalir.SetActive(false);
-        // TryGetSettings fills profundidDeCampo only when the profile has a DepthOfField;
+        // TryGetSettings fills profundidadDeCampo only when the profile has a DepthOfField;
         // Desenfocar and Enfocar write to it directly.
-        infoPostPro.profile.TryGetSettings(out profundidDeCampo);
+        infoPostPro.profile.TryGetSettings(out profundidadDeCampo);
 
         //SE INICIA EL JUEGO
         Cursor.lockState = CursorLockMode.Locked;
@@ -222,7 +222,7 @@ public class AdministradorJuego : MonoBehaviour
         textoDialogo.gameObject.SetActive(false);
         
         infoPostPro = GameObject.Find("CamaraPrincipal").GetComponent<PostProcessVolume>();
-        infoPostPro.profile.TryGetSettings(out profundidDeCampo);
+        infoPostPro.profile.TryGetSettings(out profundidadDeCampo);
         cajaDialogo.SetActive(false);
 
         //TRANSICON DE SALIDA
@@ -349,7 +349,7 @@ public class AdministradorJuego : MonoBehaviour
     IEnumerator Desenfocar()
     {
         //EFECTO DE DESENFOQUE
-        profundidDeCampo.focusDistance.value = 5f;
+        profundidadDeCampo.focusDistance.value = 5f;
         float alpha = 0f;
         for(int i =0; i < 20;i++)
         {
@@ -357,11 +357,11 @@ public class AdministradorJuego : MonoBehaviour
             cortina.color = new Color( 0f, 0f, 0f, alpha );
             // Focus drops from 5 by 0.25 over 20 steps to 0 while alpha rises to 0.2; after the
             // loop both are set to their exact end values of 0.2 alpha and 1 focus.
-            profundidDeCampo.focusDistance.value -= 0.25f;
+            profundidadDeCampo.focusDistance.value -= 0.25f;
             yield return new WaitForSecondsRealtime (0.005f);
         }
         cortina.color = new Color( 0f, 0f, 0f, 0.2f );
-        profundidDeCampo.focusDistance.value = 1f;
+        profundidadDeCampo.focusDistance.value = 1f;
 
         //ABRIR INTERFAZ DE MENU
         menuSalir.SetActive(true);
@@ -384,7 +384,7 @@ public class AdministradorJuego : MonoBehaviour
     IEnumerator Enfocar()
     {
         //EFECTO DE ENFOQUE
-        profundidDeCampo.focusDistance.value = 1f;
+        profundidadDeCampo.focusDistance.value = 1f;
         float alpha = 0.2f;
         for(int i =0; i<20;i++)
         {
@@ -392,11 +392,11 @@ public class AdministradorJuego : MonoBehaviour
             cortina.color = new Color( 0f, 0f, 0f, alpha );
             // This is the reverse of Desenfocar: alpha goes from 0.2 to 0 and focus from 1 up
             // to 5.
-            profundidDeCampo.focusDistance.value += 0.25f;
+            profundidadDeCampo.focusDistance.value += 0.25f;
             yield return new WaitForSecondsRealtime (0.005f);
         }
         cortina.color = new Color( 0f, 0f, 0f, 0f );
-        profundidDeCampo.focusDistance.value = 5f;
+        profundidadDeCampo.focusDistance.value = 5f;
     }
 
 

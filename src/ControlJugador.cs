@@ -6,7 +6,7 @@ public class ControlJugador : MonoBehaviour
 {
 
     AdministradorJuego infoAdministradorJuego;
-    float factosSuavizado = 0.02f;
+    float factorSuavizado = 0.02f;
     public Animator miAnimator;
     
 
@@ -66,12 +66,12 @@ public class ControlJugador : MonoBehaviour
         if (posX < 1f || posX > -1){
             // Mouse deltas scaled by 0.02 accumulate into a position held in [-1, 1] and fed to
             // the animator.
-            posX = posX + Input.GetAxis("Mouse X")*factosSuavizado;
+            posX = posX + Input.GetAxis("Mouse X")*factorSuavizado;
             posX = Mathf.Clamp(posX,-1f,1f);
         }
        
         if (posY < 1f || posY > -1){
-            posY = posY + Input.GetAxis("Mouse Y")*factosSuavizado;
+            posY = posY + Input.GetAxis("Mouse Y")*factorSuavizado;
             posY = Mathf.Clamp(posY,-1f ,1f);
         }
         
