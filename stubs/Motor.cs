@@ -127,7 +127,7 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator rutina) => Motor.Empezar(this, rutina);
         // By name: the method is called here, and only a coroutine started this way stops by name.
-        public void StartCoroutine(string metodo) => Motor.Empezar(this, (IEnumerator)GetType().GetMethod(metodo, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null), metodo);
+        public void StartCoroutine(string metodo) => Motor.Empezar(this, (IEnumerator)Motor.Enviar(this, metodo), metodo);
         public void StopCoroutine(string metodo) => Motor.rutinas.RemoveAll(r => r.dueno == this && r.nombre == metodo);
         public void StopAllCoroutines() => Motor.rutinas.RemoveAll(r => r.dueno == this);
         public void Invoke(string metodo, float segundos) => Motor.invocaciones.Add((this, metodo, Motor.tiempo + segundos));
@@ -310,14 +310,11 @@ namespace UnityEngine
 
         static bool Activo(MonoBehaviour c) => !c.destruido && c.gameObject.activeInHierarchy;
 
-        // Messages by name, to private methods too.
-        static void Enviar(MonoBehaviour c, string metodo, params object[] datos)
+        // Messages by name, to private methods too; a coroutine started by name is what its method returns.
+        internal static object Enviar(MonoBehaviour c, string metodo, params object[] datos)
         {
             MethodInfo m = c.GetType().GetMethod(metodo, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (m != null && !c.destruido)
-            {
-                m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, datos, null);
-            }
+            return m != null && !c.destruido ? m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, datos, null) : null;
         }
 
         internal static void Empezar(MonoBehaviour dueno, IEnumerator pasos, string nombre = null)
