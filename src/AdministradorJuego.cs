@@ -110,9 +110,6 @@ public class AdministradorJuego : MonoBehaviour
             }
             else if(!estaEnMenu)
             {
-                // Only the focus effects are stopped: the intro, dialogue and restart wait on scaled
-                // time, so they hold while paused and go on when the game resumes.
-                StopCoroutine("Enfocar");
                 MenuSalir();
                 estaEnMenu = true;
                 // The menu buttons need a free, visible cursor; resuming locks and hides it again.
@@ -121,7 +118,6 @@ public class AdministradorJuego : MonoBehaviour
             }
             else
             {
-                StopCoroutine("Desenfocar");
                 ReactivarJuego();
                 estaEnMenu = false;
                 Cursor.lockState = CursorLockMode.Locked;
@@ -341,6 +337,9 @@ public class AdministradorJuego : MonoBehaviour
         juegoActivo = false;
         // With timeScale at 0, scaled waits never finish, so Desenfocar uses realtime waits.
         Time.timeScale = 0;
+        // Only the focus effects are stopped: the intro, dialogue and restart wait on scaled
+        // time, so they hold while paused and go on when the game resumes.
+        StopCoroutine("Enfocar");
         StartCoroutine( "Desenfocar" );
     }
 
@@ -376,6 +375,7 @@ public class AdministradorJuego : MonoBehaviour
         juegoActivo = true;
         // Time is restored before Enfocar so the game runs while the focus comes back.
         Time.timeScale = 1;
+        StopCoroutine("Desenfocar");
         StartCoroutine( "Enfocar" );
     }
 
@@ -471,7 +471,6 @@ public class AdministradorJuego : MonoBehaviour
     public void Continuar()
     {
         //CONTINUAR EL JUEGO SI ESTA PAUSADO
-        StopCoroutine("Desenfocar");
         ReactivarJuego();
         estaEnMenu = false;
         Cursor.lockState = CursorLockMode.Locked;
